@@ -304,7 +304,7 @@ namespace PokerLibrary
             player = xmlPlayerFile.CreateElement("Player");
             XmlAttribute PlayerId = xmlPlayerFile.CreateAttribute("id");
             XmlAttribute PlayerName = xmlPlayerFile.CreateAttribute("nickname");
-            XmlAttribute PlayerNick = xmlPlayerFile.CreateAttribute("name");
+            XmlAttribute PlayerNick = xmlPlayerFile.CreateAttribute("lname");
             XmlAttribute Active = xmlPlayerFile.CreateAttribute("active");
             PlayerNick.Value = name;
             PlayerId.Value = Convert.ToString(++ActualID);

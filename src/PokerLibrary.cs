@@ -1356,52 +1356,52 @@ namespace PokerLibrary
             return players;
         }
         /// <summary>
-        /// Returns true when the seat holds a player (id &gt; -1), and false for empty seats or
-        /// numbers outside 1..11.
+        /// Returns true when the seat is empty (its placeholder has a negative id), and false for a
+        /// taken seat or a number outside 1..11.
         /// </summary>
         public bool SeatIsAvailable(int seat)
         {
-            if (_seat1.id > -1 && seat == 1)
+            if (_seat1.id < 0 && seat == 1)
             {
                 return true;
             }
-            if (_seat2.id > -1 && seat == 2)
+            if (_seat2.id < 0 && seat == 2)
             {
                 return true;
             }
-            if (_seat3.id > -1 && seat == 3)
+            if (_seat3.id < 0 && seat == 3)
             {
                 return true;
             }
-            if (_seat4.id > -1 && seat == 4)
+            if (_seat4.id < 0 && seat == 4)
             {
                 return true;
             }
-            if (_seat5.id > -1 && seat == 5)
+            if (_seat5.id < 0 && seat == 5)
             {
                 return true;
             }
-            if (_seat6.id > -1 && seat == 6)
+            if (_seat6.id < 0 && seat == 6)
             {
                 return true;
             }
-            if (_seat7.id > -1 && seat == 7)
+            if (_seat7.id < 0 && seat == 7)
             {
                 return true;
             }
-            if (_seat8.id > -1 && seat == 8)
+            if (_seat8.id < 0 && seat == 8)
             {
                 return true;
             }
-            if (_seat9.id > -1 && seat == 9)
+            if (_seat9.id < 0 && seat == 9)
             {
                 return true;
             }
-            if (_seat10.id > -1 && seat == 10)
+            if (_seat10.id < 0 && seat == 10)
             {
                 return true;
             }
-            if (_seat11.id > -1 && seat == 11)
+            if (_seat11.id < 0 && seat == 11)
             {
                 return true;
             }

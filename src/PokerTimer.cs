@@ -43,10 +43,10 @@ namespace PokerLibrary
             {
                 DateTime currTime = DateTime.Now;
                 // Start minus now is negative, so adding it counts down: a tick one second later
-                // gives -1 and 300 becomes 299. Seconds is only the seconds component of the span,
-                // within -59 to 59.
+                // gives -1 and 300 becomes 299. The span is rounded to whole seconds, so a tick that
+                // comes a few milliseconds early or late still counts one second.
                 TimeSpan diff = _startTime - currTime;
-                int secondsSinceLastElapsedEvent = diff.Seconds;
+                int secondsSinceLastElapsedEvent = (int)Math.Round(diff.TotalSeconds);
                 _startTime = currTime;
                 _remainingTime += secondsSinceLastElapsedEvent;
                 // 299 is reported as 4 minutes and 59 seconds.

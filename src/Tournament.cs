@@ -1033,7 +1033,7 @@ namespace PokerLibrary
                     if (_timerElapsedSeconds != 0)
                     {
                         minutes = minutes * 60;
-                        minutes -= (int)_timerElapsedSeconds;
+                        minutes -= (int)(_timerElapsedSeconds / 1000);
                         int SecRemMin = minutes / 60;
                         int SecRemSec = minutes % 60;
                         string minuteString;
@@ -2311,15 +2311,16 @@ namespace PokerLibrary
         public void RegisterPlayer(ref Players Playrs, int cash, int chips)
         {
             // _groupAdd stops the single-player overload from doing its own counting, logging and
-            // saving. The counts are added once, after the loop.
+            // saving. The players newly registered are counted once, after the loop.
             _groupAdd = true;
+            int registeredBefore = CompositePlayers.Count;
             foreach (Player player in Playrs)
             {
                 RegisterPlayer(player.id, cash, chips);
             }
             LogEntry(Playrs.Count + " test players registered for $" + cash + " buyin and " + chips + " starter chips.");
-            RegisteredPlayerCount += Playrs.Count;
-            RemainingPlayersCount += Playrs.Count;
+            RegisteredPlayerCount += CompositePlayers.Count - registeredBefore;
+            RemainingPlayersCount += CompositePlayers.Count - registeredBefore;
             SetPayoutsFixed();
             SetAvgStack();
             OnRegisteredListChanged();
@@ -2632,6 +2633,7 @@ namespace PokerLibrary
                 unfinishedPlayer.IsBubble = false;
                 TestForUnbalancedTable();
                 RemainingPlayersCount += 1;
+                BustedPlayerCount -= 1;
                 SetAvgStack();
                 // The places have shifted, so the prize and bubble flag of every finished player
                 // are worked out again.
@@ -3049,8 +3051,9 @@ namespace PokerLibrary
         public void SetClockTimeRemaining(double secondsRemaining)
         {
             // When a break is running, the break clock is set to match the remaining time.
-            // Otherwise the elapsed level time is set in milliseconds.
-            _timeHackTicks = DateTime.Now.AddSeconds(-secondsRemaining).Ticks;
+            // Otherwise the elapsed level time is set in milliseconds, and the tick reference to
+            // that long ago, so a running clock goes on from the new time.
+            _timeHackTicks = DateTime.Now.AddSeconds(-(BlindStruct.Minutes * 60 - secondsRemaining)).Ticks;
 
             if (BreakActive)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Collections.ObjectModel;
 
 namespace PokerLibrary.Data {
     /// <summary>
@@ -219,4 +220,42 @@ namespace PokerLibrary.Data {
         }
     }
 
+    /// <summary>
+    /// The levels of a tournament in play order: the item at index i is level i + 1. A change to
+    /// any level that GetBlindStructures hooked up is passed on through BlindStructureChanged.
+    /// </summary>
+    [Serializable]
+    public class BlindStructures : ObservableCollection<BlindStructure> {
+        [field: NonSerialized]
+        public event BlindStructure.BlindStructUpdatedEvent BlindStructureChanged;
+
+        public void ChildBlindStructChanges(object sender, EventArgs e) {
+            if (BlindStructureChanged != null) BlindStructureChanged(sender, e);
+        }
+
+        /// <summary>
+        /// Rebuys in the first four levels; a break after levels 4 and 12, a chip-up with the break
+        /// after level 8, and a chip-up without a break after level 15.
+        /// </summary>
+        public void SetDefaultSchedule() {
+            Add(new BlindStructure(1, 0, 25, 50, 20, 0, true));
+            Add(new BlindStructure(2, 0, 50, 100, 20, 0, true));
+            Add(new BlindStructure(3, 0, 75, 150, 20, 0, true));
+            Add(new BlindStructure(4, 0, 100, 200, 20, 10, true));
+            Add(new BlindStructure(5, 25, 150, 300, 20, 0));
+            Add(new BlindStructure(6, 25, 200, 400, 20, 0));
+            Add(new BlindStructure(7, 50, 250, 500, 20, 0));
+            Add(new BlindStructure(8, 75, 300, 600, 20, 10, false, "Text No Limit Hold 'Em", true));
+            Add(new BlindStructure(9, 100, 400, 800, 20, 0));
+            Add(new BlindStructure(10, 100, 500, 1000, 20, 0));
+            Add(new BlindStructure(11, 200, 600, 1200, 20, 0));
+            Add(new BlindStructure(12, 200, 800, 1600, 20, 10));
+            Add(new BlindStructure(13, 300, 1000, 2000, 20, 0));
+            Add(new BlindStructure(14, 400, 1500, 3000, 20, 0));
+            Add(new BlindStructure(15, 500, 2000, 4000, 20, 0, false, "Text No Limit Hold 'Em", true));
+            Add(new BlindStructure(16, 1000, 3000, 6000, 20, 0));
+            Add(new BlindStructure(17, 1000, 4000, 8000, 20, 0));
+            Add(new BlindStructure(18, 1000, 5000, 10000, 20, 0));
+        }
+    }
 }

@@ -12,6 +12,10 @@ namespace PokerLibrary.Data
         {
 
             string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\HomePokerTournament\";
+            Stream saveFileStream = File.Open(path + "active.dat", FileMode.Create);
+            BinaryFormatter bf = new BinaryFormatter();
+            bf.Serialize(saveFileStream, objectToSerialize);
+            saveFileStream.Close();
         }
 
 
