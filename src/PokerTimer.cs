@@ -61,12 +61,11 @@ namespace PokerLibrary
         }
 
         /// <summary>
-        /// Adds to the remaining time rather than replacing it: 1 minute 30 seconds on 299 gives
-        /// 389.
+        /// Sets the time left: 1 minute 30 seconds gives 90.
         /// </summary>
         public void ResetTimer(int Min, int Sec)
         {
-            _remainingTime += Min * 60;
+            _remainingTime = Min * 60;
             _remainingTime += Sec;
         }
 

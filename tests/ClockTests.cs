@@ -177,6 +177,6 @@ public class ClockTests : TestFolder
         timer.StartTimer();
         Thread.Sleep(1500);
         timer.PauseTimer();
-        Assert.Equal(116, seconds[count]);
+        Assert.Equal(59, seconds[count]);
     }
 }
