@@ -63,7 +63,7 @@ namespace PokerLibrary
             get { return _player; }
             set {
                 _player = value;
-                NotifyPropertyChanged("Player");
+                NotifyPropertyChanged("BustedPlayer");
             }
         }
 

@@ -14,7 +14,7 @@ namespace PokerLibrary
         private string _type = null;
         private string _address = null;
 
-
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
         public string EmailType

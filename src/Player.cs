@@ -279,6 +279,7 @@ namespace PokerLibrary
                 this.NotifyPropertyChanged("TableTag");
                 this.NotifyPropertyChanged("TableName");
                 this.NotifyPropertyChanged("Seat");
+                this.NotifyPropertyChanged("IsButton");
             }
         }
 
@@ -299,6 +300,7 @@ namespace PokerLibrary
         public int InitialBuyinCost
         {
             get {
+                if (this._buyIns == null) return 0;
                 foreach (BuyinRecord record in this._buyIns)
                 {
                     if (!record.IsDblAddOn && !record.IsRebuy)
@@ -320,6 +322,7 @@ namespace PokerLibrary
         {
             get
             {
+                if (this._buyIns == null) return 0;
                 foreach (BuyinRecord record in this._buyIns)
                 {
                     if (!record.IsDblAddOn && !record.IsRebuy)
@@ -341,6 +344,7 @@ namespace PokerLibrary
         {
             get
             {
+                if (this._buyIns == null) return false;
                 foreach (BuyinRecord record in this._buyIns)
                 {
                     if (record.IsDblAddOn)
@@ -357,6 +361,7 @@ namespace PokerLibrary
         {
             get
             {
+                if (this._buyIns == null) return 0;
                 foreach (BuyinRecord record in this._buyIns)
                 {
                     if (record.IsDblAddOn)
@@ -378,6 +383,7 @@ namespace PokerLibrary
         {
             get
             {
+                if (this._buyIns == null) return 0;
                 foreach (BuyinRecord record in this._buyIns)
                 {
                     if (record.IsDblAddOn)
@@ -400,6 +406,7 @@ namespace PokerLibrary
         {
             get
             {
+                if (this._buyIns == null) return false;
                 foreach (BuyinRecord record in this._buyIns)
                 {
                     if (record.IsRebuy)
@@ -412,6 +419,7 @@ namespace PokerLibrary
         {
             get
             {
+                if (this._buyIns == null) return 0;
                 int count = 0;
                 foreach (BuyinRecord record in this._buyIns)
                 {
@@ -426,6 +434,7 @@ namespace PokerLibrary
         {
             get
             {
+                if (this._buyIns == null) return 0;
                 int totalCost = 0;
                 foreach (BuyinRecord record in this._buyIns)
                 {
@@ -505,6 +514,7 @@ namespace PokerLibrary
         {
             get
             {
+                if (this._buyIns == null) return false;
                 foreach (BuyinRecord record in this.BuyIns)
                 {
                     if (record.IsDblAddOn)
@@ -517,7 +527,17 @@ namespace PokerLibrary
         public FinishRecord FinishRec
         {
             get { return this._finishRecord; }
-            set { this._finishRecord = value; this.NotifyPropertyChanged("FinishRec");}
+            set
+            {
+                this._finishRecord = value;
+                this.NotifyPropertyChanged("FinishRec");
+                this.NotifyPropertyChanged("Place");
+                this.NotifyPropertyChanged("CashPrize");
+                this.NotifyPropertyChanged("Cashed");
+                this.NotifyPropertyChanged("IsBubble");
+                this.NotifyPropertyChanged("LevelBusted");
+                this.NotifyPropertyChanged("MinutesPlayed");
+            }
         }
 
         /// <summary>
@@ -622,6 +642,7 @@ namespace PokerLibrary
             this.NotifyPropertyChanged("DblAddOnChips");
             this.NotifyPropertyChanged("DblAddOnCost");
             this.NotifyPropertyChanged("HasDblAddedOn");
+            this.NotifyPropertyChanged("HasRebought");
             this.NotifyPropertyChanged("RebuyCount");
             this.NotifyPropertyChanged("RebuyCost");
             this.NotifyPropertyChanged("RebuyChips");

@@ -88,9 +88,9 @@ namespace PokerLibrary
 
         public void Dispose()
         {
-            if (System.IO.File.Exists(AppDirectoryTest))
+            if (System.IO.Directory.Exists(AppDirectoryTest))
             {
-                System.IO.Directory.Delete(AppDirectoryTest);
+                System.IO.Directory.Delete(AppDirectoryTest, true);
             }
         }
 
@@ -161,7 +161,7 @@ namespace PokerLibrary
                 System.IO.Directory.CreateDirectory(AppDirectory);
                 try
                 {
-                    xmlPlayerFile.Save(AppDirectory + "Heros.xml");
+                    xmlPlayerFile.Save(AppDirectory + "Fish");
                 }
                 catch (System.IO.DirectoryNotFoundException ex2)
                 {
@@ -182,7 +182,7 @@ namespace PokerLibrary
             if (_isTest)
             {
                 AppDirectory = AppDirectoryTest;
-                PlayerFile = "Fish";
+                PlayerFile = "NewFish";
             }
 
             XmlDocument xmlPlayerFile = new XmlDocument();
@@ -256,7 +256,7 @@ namespace PokerLibrary
                 System.IO.Directory.CreateDirectory(AppDirectory);
                 try
                 {
-                    xmlPlayerFile.Save(AppDirectory + "Heros.xml");
+                    xmlPlayerFile.Save(AppDirectory + "Fish");
                 }
                 catch (System.IO.DirectoryNotFoundException ex2)
                 {
@@ -276,8 +276,13 @@ namespace PokerLibrary
 
         public static int AddPlayerToDatabase( string name, string nickname= "")
         {
+            var AppDirectory = PokerData.AppDirectory;
             int ActualID =0;
             String PlayerFile = "Fish";
+            if (_isTest)
+            {
+                AppDirectory = AppDirectoryTest;
+            }
 
             if (! System.IO.File.Exists(AppDirectory + PlayerFile))
             {
@@ -326,8 +331,12 @@ namespace PokerLibrary
         }
         public static void DeletePlayerFromDatabase(int PlayerId)
         {
-            
+            var AppDirectory = PokerData.AppDirectory;
             String PlayerFile = PokerData.PlayerFile;
+            if (_isTest)
+            {
+                AppDirectory = AppDirectoryTest;
+            }
             if (!System.IO.File.Exists(AppDirectory + PlayerFile))
             {
                 throw new PokerDataException(AppDirectory + PlayerFile + " does not exist.");
@@ -573,7 +582,8 @@ namespace PokerLibrary
             };
 
             s.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args){
-                    saving = (bool)args.Result;
+                    // Done, whether the save worked or threw.
+                    saving = false;
   
             };
 
@@ -620,11 +630,11 @@ namespace PokerLibrary
     	}
     	
 		private static bool IsProtectedName(string FileName) {
-			if (FileName.Equals("running")) {
+			if (FileName.StartsWith("running")) {
 				return true;
 			}
 			
-			if (FileName.Equals("BS")) {
+			if (FileName.Equals("BS") || FileName.Equals("default.bs")) {
 				return true;
 			}
 			
@@ -649,6 +659,11 @@ namespace PokerLibrary
 			}
 
 		    if (FileName.Equals("TP"))
+		    {
+		        return true;
+		    }
+
+		    if (FileName.Equals("WelcomeConfig2") || FileName.Equals("active.dat"))
 		    {
 		        return true;
 		    }
@@ -719,10 +734,10 @@ namespace PokerLibrary
 					System.Runtime.Serialization.Formatters.Binary.BinaryFormatter myformatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 					
 					PrefFile = savedNames[0];
-					System.IO.Stream mystream = System.IO.File.Open(PrefFile, System.IO.FileMode.Open);
 					PokerLibrary.Data.saveTournament saver;
-					saver = (PokerLibrary.Data.saveTournament)myformatter.Deserialize(mystream);
-					mystream.Close();
+					using (System.IO.Stream mystream = System.IO.File.Open(PrefFile, System.IO.FileMode.Open)) {
+						saver = (PokerLibrary.Data.saveTournament)myformatter.Deserialize(mystream);
+					}
 					return saver.ConvertToTournament();
 				} catch (Exception) {
 					
@@ -733,10 +748,10 @@ namespace PokerLibrary
 														
 							PrefFile = savedNames[1];
 							System.Runtime.Serialization.Formatters.Binary.BinaryFormatter myformatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-							System.IO.Stream mystream = System.IO.File.Open(PrefFile, System.IO.FileMode.Open);
 							PokerLibrary.Data.saveTournament saver;
-							saver = (PokerLibrary.Data.saveTournament)myformatter.Deserialize(mystream);
-							mystream.Close();
+							using (System.IO.Stream mystream = System.IO.File.Open(PrefFile, System.IO.FileMode.Open)) {
+								saver = (PokerLibrary.Data.saveTournament)myformatter.Deserialize(mystream);
+							}
 							return saver.ConvertToTournament();
 						} catch (Exception) {
 							if (savedNames.Count > 2) {
@@ -744,10 +759,10 @@ namespace PokerLibrary
 								try {
 									PrefFile = savedNames[2];
 									System.Runtime.Serialization.Formatters.Binary.BinaryFormatter myformatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-									System.IO.Stream mystream = System.IO.File.Open(PrefFile, System.IO.FileMode.Open);
 									PokerLibrary.Data.saveTournament saver;
-									saver = (PokerLibrary.Data.saveTournament)myformatter.Deserialize(mystream);
-									mystream.Close();
+									using (System.IO.Stream mystream = System.IO.File.Open(PrefFile, System.IO.FileMode.Open)) {
+										saver = (PokerLibrary.Data.saveTournament)myformatter.Deserialize(mystream);
+									}
 									return saver.ConvertToTournament();
 								} catch (Exception) {
 									return new Tournament() { Log = "Error restoring saved tournament from file.  Perhaps the application is updated and file is no longer compatable?  New tournament instantiated."};
@@ -1731,6 +1746,7 @@ namespace PokerLibrary
             else
             {
                 mystream = System.IO.File.Open(fileName, System.IO.FileMode.Open);
+                myformatter.Binder = new BlindStructuresBinder();
                 returnObject = (BlindStructures)myformatter.Deserialize(mystream);
                 mystream.Close();
             }
@@ -1742,6 +1758,27 @@ namespace PokerLibrary
             return returnObject;
 		}
 		
+		/// <summary>
+		/// Lets a blind structure file name only the types that a saved BlindStructures holds, so a
+		/// file from someone else cannot have the formatter build any other object.
+		/// </summary>
+		private class BlindStructuresBinder : System.Runtime.Serialization.SerializationBinder {
+			private static readonly string[] allowedTypes = {
+				"PokerLibrary.Data.BlindStructures",
+				"PokerLibrary.Data.BlindStructure",
+				"System.Collections.Generic.List`1[[PokerLibrary.Data.BlindStructure",
+				"System.Collections.ObjectModel.ObservableCollection`1+SimpleMonitor[[PokerLibrary.Data.BlindStructure"
+			};
+
+			public override Type BindToType(string assemblyName, string typeName) {
+				// The part before the first comma leaves out the assembly versions.
+				if (!allowedTypes.Contains(typeName.Split(',')[0])) {
+					throw new System.Runtime.Serialization.SerializationException(typeName + " does not belong in a blind structure file.");
+				}
+				return null;
+			}
+		}
+
 		public static void SaveBlindStructures(BlindStructures BlindStructs, string fileName) {
 			//the "new" object will prevent trying to serialize over events.
 			BlindStructures returnObject = new BlindStructures();

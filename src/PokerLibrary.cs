@@ -552,11 +552,10 @@ namespace PokerLibrary
             // shuffle the whole list, twice to be more random
             for (int i = 0; i < shufflePlayers.Count * 2; i++)
             {
-                // Next(Count - 1) returns 0..Count-2, so the last entry is never picked in a given
-                // pass. With 4 players there are 8 moves, each taking index 0, 1 or 2 to the end.
-                // A single player gives Next(0), which returns 0. An empty list gives Next(-1),
-                // which throws ArgumentOutOfRangeException.
-                o = shufflePlayers[z.Next(shufflePlayers.Count - 1)];
+                // Each pass moves a random one of the players it has not yet moved to the end, so
+                // every order is equally likely. With 4 players the draws are Next(4), Next(3),
+                // Next(2) and Next(1), then the same again.
+                o = shufflePlayers[z.Next(shufflePlayers.Count - i % shufflePlayers.Count)];
                 shufflePlayers.Remove(o);
                 shufflePlayers.Add(o);
             }
@@ -575,7 +574,7 @@ namespace PokerLibrary
 
         /// <summary>
         /// Picks a random occupied seat for the button. ButtonSeat is cleared to 0 first, and 0
-        /// means no button yet.
+        /// means no button yet, which is what an empty table keeps.
         /// </summary>
         public void SetButton()
         {
@@ -585,17 +584,17 @@ namespace PokerLibrary
             ButtonSeat = 0;
             int rndNum;
             int[] emptySeats = GetOpenSeats();
-            while (ButtonSeat == 0)
+            while (ButtonSeat == 0 && SeatedPlayerCount > 0)
             {
-                // Next(11) yields 0..10. A draw of 0 or an open seat is turned into -1 and drawn
+                // Next(12) yields 0..11. A draw of 0 or an open seat is turned into -1 and drawn
                 // again.
-                rndNum = rnd.Next(11);
+                rndNum = rnd.Next(12);
                 foreach (int n in emptySeats)
                 {
                     if (rndNum == n) rndNum = -1;
                 }
 
-                if (rndNum > 0)
+                if (rndNum > 0 && !SeatIsAvailable(rndNum))
                 {
                     ButtonSeat = rndNum;
                 }
@@ -620,25 +619,24 @@ namespace PokerLibrary
 
             foreach (var table in tList)
             {
-                totalSpace += table.MaxPlayers;
+                totalSpace += table.GetOpenSeats().Length;
                 seatingLists.Add(new Players());
             }
 
-            // Capacity is the sum of MaxPlayers over all tables, not the count of open seats.
+            // Capacity is the count of open seats over all tables.
             if (totalSpace < pList.Count)
             {
                 throw new SeatPlayerException("Invalid args to Table static method ShuffleIntoTables().  Not enough seating capactity.");
             }
 
-            // An empty player list throws DivideByZeroException here, before any seating happens.
-            int shuffleReps = totalSpace / pList.Count;
+            int shuffleReps = totalSpace / Math.Max(pList.Count, 1);
 
             var z = new System.Random();
             Player o;
-            // shuffle the whole list, twice to be more random
+            // shuffle the whole list, twice to be more random, in the same way as ShuffleIntoSeats
             for (int i = 0; i < ShuffledList.Count * 2; i++)
             {
-                o = ShuffledList[z.Next(ShuffledList.Count - 1)];
+                o = ShuffledList[z.Next(ShuffledList.Count - i % ShuffledList.Count)];
                 ShuffledList.Remove(o);
                 ShuffledList.Add(o);
             }
@@ -649,10 +647,13 @@ namespace PokerLibrary
             int listCounter = 0;
             int counter = 0;
             // Round-robin deal after the shuffle. 7 players over 3 tables gives shares of 3, 2 and
-            // 2. A share may exceed one table's room, and SeatPlayer then throws part way through
-            // seating.
+            // 2. A table whose open seats are all dealt is passed over.
             foreach (var player in ShuffledList)
             {
+                while (seatingLists[listCounter].Count >= tList[listCounter].GetOpenSeats().Length)
+                {
+                    listCounter = (listCounter + 1) % tList.Length;
+                }
                 seatingLists[listCounter].Add(player);
                 listCounter++;
                 counter++;
@@ -734,49 +735,49 @@ namespace PokerLibrary
         }
 
         /// <summary>
-        /// Open seats in ascending order. Seats 1 to 10 are listed whenever they hold a
-        /// placeholder, whatever MaxPlayers is. Seat 11 is listed only when MaxPlayers is 11.
+        /// Open seats in ascending order, up to MaxPlayers: a seat is listed when it holds a
+        /// placeholder and its number is not above MaxPlayers.
         /// </summary>
         public int[] GetOpenSeats()
         {
             List<int> seats = new List<int>();
-            if (_seat1.id < 0)
+            if (_seat1.id < 0 && MaxPlayers >= 1)
             {
                 seats.Add(1);
             }
-            if (_seat2.id < 0)
+            if (_seat2.id < 0 && MaxPlayers >= 2)
             {
                 seats.Add(2);
             }
-            if (_seat3.id < 0)
+            if (_seat3.id < 0 && MaxPlayers >= 3)
             {
                 seats.Add(3);
             }
-            if (_seat4.id < 0)
+            if (_seat4.id < 0 && MaxPlayers >= 4)
             {
                 seats.Add(4);
             }
-            if (_seat5.id < 0)
+            if (_seat5.id < 0 && MaxPlayers >= 5)
             {
                 seats.Add(5);
             }
-            if (_seat6.id < 0)
+            if (_seat6.id < 0 && MaxPlayers >= 6)
             {
                 seats.Add(6);
             }
-            if (_seat7.id < 0)
+            if (_seat7.id < 0 && MaxPlayers >= 7)
             {
                 seats.Add(7);
             }
-            if (_seat8.id < 0)
+            if (_seat8.id < 0 && MaxPlayers >= 8)
             {
                 seats.Add(8);
             }
-            if (_seat9.id < 0)
+            if (_seat9.id < 0 && MaxPlayers >= 9)
             {
                 seats.Add(9);
             }
-            if (_seat10.id < 0)
+            if (_seat10.id < 0 && MaxPlayers >= 10)
             {
                 seats.Add(10);
             }

@@ -44,10 +44,11 @@ namespace PokerLibrary
                 DateTime currTime = DateTime.Now;
                 // Start minus now is negative, so adding it counts down: a tick one second later
                 // gives -1 and 300 becomes 299. The span is rounded to whole seconds, so a tick that
-                // comes a few milliseconds early or late still counts one second.
+                // comes a few milliseconds early or late still counts one second, and the start
+                // moves on by the seconds counted, so the part of a second left over is kept.
                 TimeSpan diff = _startTime - currTime;
                 int secondsSinceLastElapsedEvent = (int)Math.Round(diff.TotalSeconds);
-                _startTime = currTime;
+                _startTime = _startTime.AddSeconds(-secondsSinceLastElapsedEvent);
                 _remainingTime += secondsSinceLastElapsedEvent;
                 // 299 is reported as 4 minutes and 59 seconds.
                 Changed(this, new PokerTimerEvent(_remainingTime / 60, _remainingTime % 60));

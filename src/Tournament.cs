@@ -20,6 +20,7 @@ namespace PokerLibrary
         private bool _bountyTournament;
         private int _bountyAmount;
 
+        [field: NonSerialized]
         public event PlayerListChangedEvent RegisteredListChanged;
 
         #endregion
@@ -28,6 +29,7 @@ namespace PokerLibrary
 
         public delegate void FinishRecordChangedEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event PlayerListChangedEvent FinishRecordChanged;
 
         #endregion
@@ -36,6 +38,7 @@ namespace PokerLibrary
 
         public delegate void PayoutCalculationsChangedEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event PayoutCalculationsChangedEvent PayoutsChanged;
 
         #endregion
@@ -44,6 +47,7 @@ namespace PokerLibrary
 
         public delegate void OneMinuteWarningEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event OneMinuteWarningEvent OneMinuteWarning;
 
         #endregion
@@ -52,6 +56,7 @@ namespace PokerLibrary
 
         public delegate void FifteenSecondWarningEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event FifteenSecondWarningEvent FifteenSecondWarning;
 
         #endregion
@@ -60,6 +65,7 @@ namespace PokerLibrary
 
         public delegate void NewLevelEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event NewLevelEvent NewLevel;
 
         #endregion
@@ -68,6 +74,7 @@ namespace PokerLibrary
 
         public delegate void TimerPausedEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event TimerPausedEvent TimerPaused;
 
         #endregion
@@ -76,6 +83,7 @@ namespace PokerLibrary
 
         public delegate void TimerStartEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event TimerStartEvent TimerStarted;
 
         #endregion
@@ -84,6 +92,7 @@ namespace PokerLibrary
 
         public delegate void TournamentFinishedEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event TournamentFinishedEvent TournamentFinished;
 
         #endregion
@@ -92,6 +101,7 @@ namespace PokerLibrary
 
         public delegate void MinPerLevelEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event MinPerLevelEvent MinutesPerLevel;
 
         #endregion
@@ -100,6 +110,7 @@ namespace PokerLibrary
 
         public delegate void ChipsStartEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event ChipsStartEvent ChipsStartChanged;
 
         #endregion
@@ -108,6 +119,7 @@ namespace PokerLibrary
 
         public delegate void RebuyChipsEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event RebuyChipsEvent ChipsRebuyChanged;
 
         #endregion
@@ -116,6 +128,7 @@ namespace PokerLibrary
 
         public delegate void ChipsAverageEvent(object sender, EventArgs e);
 
+        [field: NonSerialized]
         public event ChipsAverageEvent ChipsAverageChanged;
 
         #endregion
@@ -405,7 +418,7 @@ namespace PokerLibrary
             set
             {
                 _moveOrders = value;
-                NotifyPropertyChanged("MoverOrders");
+                NotifyPropertyChanged("MoveOrders");
             }
         }
         #endregion
@@ -1698,7 +1711,7 @@ namespace PokerLibrary
             set
             {
                 _paySchedule = value;
-                NotifyPropertyChanged("PaySchedule");
+                NotifyPropertyChanged("PaySchedule1");
             }
 
         }
@@ -1857,6 +1870,7 @@ namespace PokerLibrary
 
         #region TimerChanged
 
+        [NonSerialized]
         private TournamentTimerChangedEventHandler TournamentTimerChangedEventHandlerVariable;
 
         /// <summary>
@@ -2053,17 +2067,19 @@ namespace PokerLibrary
 
             for (int i = 0; i < tablesRequired; i++)
             {
+                curTable = null;
                 if (i < TablePreferences.Count)
                 {
                     // The preferred table name is the one whose KeepPriority equals the table
-                    // number. If several match, the last one wins.
+                    // number. If several match, the last one wins; if none does, the table gets
+                    // the plain name below.
                     IEnumerable<string> TableSet = from s in TablePreferences where s.KeepPriority == (i + 1) select s.TableName;
                     foreach (string s in TableSet)
                     {
                         curTable = new Table(this, s, MaxPlayersPerTable);
                     }
                 }
-                else
+                if (curTable == null)
                 {
                     curTable = new Table(this, "Table " + (i + 1), MaxPlayersPerTable);
                 }
@@ -2324,7 +2340,7 @@ namespace PokerLibrary
             SetPayoutsFixed();
             SetAvgStack();
             OnRegisteredListChanged();
-            NotifyPropertyChanged("UnbustedRegisteredPlayers");
+            NotifyPropertyChanged("UnbustedRegisteredPlayersCount");
             NotifyPropertyChanged("RemainingPlayersCountString");
             ValidateFixedPayout();
             SeatingErrorCheck();
@@ -2342,7 +2358,7 @@ namespace PokerLibrary
             SetPayoutsFixed();
             SetAvgStack();
             OnRegisteredListChanged();
-            NotifyPropertyChanged("UnbustedRegisteredPlayers");
+            NotifyPropertyChanged("UnbustedRegisteredPlayersCount");
             NotifyPropertyChanged("RemainingPlayersCountString");
             ValidateFixedPayout();
             SeatingErrorCheck();
@@ -2391,7 +2407,7 @@ namespace PokerLibrary
                 SetPayoutsFixed();
                 SetAvgStack();
                 OnRegisteredListChanged();
-                NotifyPropertyChanged("UnbustedRegisteredPlayers");
+                NotifyPropertyChanged("UnbustedRegisteredPlayersCount");
                 NotifyPropertyChanged("RemainingPlayersCountString");
                 NotifyPropertyChanged("PreStartMessage");
                 ValidateFixedPayout();
@@ -2451,14 +2467,15 @@ namespace PokerLibrary
                 if (removalPlayer.IsBusted)
                 {
                     // This reverses the registration steps: the busted count, the busted places
-                    // (each moves up by one) and the player counts.
+                    // (each one below the player's own moves up by one) and the player counts (a
+                    // busted player no longer counts as remaining).
                     BustedPlayerCount -= 1;
                 }
                 CompositePlayers.Remove(removalPlayer);
                 foreach (Player busted in PlayersList)
                 // inadvertent bust, then used button to bring them back in (but they were in wrong seat and? wrong place)
                 {
-                    if (busted.IsBusted)
+                    if (busted.IsBusted && (!removalPlayer.IsBusted || busted.Place > removalPlayer.Place))
                     {
                         busted.Place -= 1;
                     }
@@ -2466,12 +2483,15 @@ namespace PokerLibrary
                 removalPlayer.Unregister();
                 OnRegisteredListChanged();
                 RegisteredPlayerCount -= 1;
-                RemainingPlayersCount -= 1;
+                if (!removalPlayer.IsBusted)
+                {
+                    RemainingPlayersCount -= 1;
+                }
                 SetPayoutsFixed();
                 SetAvgStack();
                 NotifyPropertyChanged("RegiseredPlayerCountString");
                 NotifyPropertyChanged("RemainingPlayersCountString");
-            NotifyPropertyChanged("UnbustedRegisteredPlayers");
+            NotifyPropertyChanged("UnbustedRegisteredPlayersCount");
             NotifyPropertyChanged("RebuyCount");
             NotifyPropertyChanged("RebuyCountString");
             PokerData.SaveTournament(this);
@@ -2559,7 +2579,7 @@ namespace PokerLibrary
                 }
                 SetAvgStack();
                 NotifyPropertyChanged("RemainingPlayersCountString");
-                NotifyPropertyChanged("UnbustedRegisteredPlayers");
+                NotifyPropertyChanged("UnbustedRegisteredPlayersCount");
                 PokerData.SaveTournament(this);
             }
         }
@@ -2639,7 +2659,7 @@ namespace PokerLibrary
                 // are worked out again.
                 SetPlayerPayouts();
                 NotifyPropertyChanged("RemainingPlayersCountString");
-                NotifyPropertyChanged("UnbustedRegisteredPlayers");
+                NotifyPropertyChanged("UnbustedRegisteredPlayersCount");
                 PokerData.SaveTournament(this);
             }
         }
@@ -2726,8 +2746,8 @@ namespace PokerLibrary
         {
             if (!TournamentHasStarted)
             {
-                // This first start only marks the tournament as begun. BeginTime is set again
-                // further down on every start.
+                // This first start marks the tournament as begun. BeginTime stays from here on,
+                // so the minutes played count from the start of the tournament.
                 BeginTime = DateTime.Now;
                 LogEntry("Tournament clock initiated");
                 LogEntry("Begin Level " + _currentLevel + " " + DateTime.Now.ToLongTimeString());
@@ -2771,7 +2791,6 @@ namespace PokerLibrary
                 }
                 _timer.Start();
                 _timerRunning = true;
-                BeginTime = DateTime.Now;
                 TimerIsPaused = false;
 
                 //when button hit, we know this is being starting (a break or chip up would have started and ended the other way)
@@ -2851,8 +2870,10 @@ namespace PokerLibrary
                 else
                     if (SecondsRemainingThisRound > Sec)
                     {
+                        // The elapsed time moves by Sec from where the clock stands, so a paused or
+                        // not yet started clock does not count the time it stood still.
                         _timeHackTicks = _timeHackTicks - (10000000L * Sec);
-                        _timerElapsedSeconds = (TimeSpan.FromTicks(DateTime.Now.Ticks - _timeHackTicks)).TotalMilliseconds;
+                        _timerElapsedSeconds += 1000.0 * Sec;
                         int timeded = SecondsRemainingThisRound;
                         SetClockTimerString(timeded / 60, timeded % 60);
                     }
@@ -3286,8 +3307,8 @@ namespace PokerLibrary
             _timerElapsedSeconds = 0;
             CurrentLevel += 1;
             // CurrentLevel has already moved up here, so CurrentLevel - 1 is the new level's
-            // index. This index is not checked against the list length, unlike the check below.
-            SetClockTimerString(BlindStructs[CurrentLevel - 1].Minutes, 0);
+            // index. Past the last level, the last level's length is shown.
+            SetClockTimerString(BlindStructs[Math.Min(CurrentLevel, BlindStructs.Count) - 1].Minutes, 0);
             LogEntry(DateTime.Now.ToLongTimeString() + " Begin Level " + _currentLevel);
            
 
@@ -3338,8 +3359,6 @@ namespace PokerLibrary
         /// </summary>
         public void OnTimerStarted()
         {
-            // Marks the clock as running even when called with no actual timer start.
-            _timerRunning = true;
             if (TimerStarted != null)
             {
                 TimerStarted(this, new EventArgs());

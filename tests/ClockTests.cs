@@ -119,6 +119,11 @@ public class ClockTests : TestFolder
         t.StartTimer();
         Assert.Equal(16, t.CurrentLevel);
         t.PauseTimer();
+
+        EndLevel(t, 18);
+        Assert.True(WaitFor(() => t.Log.Contains("Begin Level 19")));
+        t.PauseTimer();
+        Assert.Same(t.BlindStructs[17], t.BlindStruct);
     }
 
     private static void EndLevel(Tournament t, int level)
@@ -138,11 +143,18 @@ public class ClockTests : TestFolder
         t.SubtractSecondsToTimer(60);
         Assert.Equal(21, t.MinutesPerRound);
         Assert.Equal("21:00", t.ClockTimeString);
+        t.SubtractSecondsToTimer(30);
+        Assert.Equal("20:30", t.ClockTimeString);
 
         t.StartTimer();
         t.PauseTimer();
+        DateTime begin = t.BeginTime;
+        Thread.Sleep(1100);
         t.SubtractSecondsToTimer(90);
-        Assert.InRange(t.SecondsRemainingThisRound, 1168, 1170);
+        Assert.Equal(1140, t.SecondsRemainingThisRound);
+        t.StartTimer();
+        t.PauseTimer();
+        Assert.Equal(begin, t.BeginTime);
 
         t.CurrentLevel = 4;
         t.BlindStruct = t.BlindStructs[3];

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Media;
@@ -65,6 +66,14 @@ public class DataTests : TestFolder
         PokerData.RemoveRunning();
         Assert.False(PokerData.SavedTournamentExists());
         Assert.Null(PokerData.LoadTournament());
+
+        Directory.Delete(PokerData.AppDirectory, true);
+        PokerData.SaveTournament(t);
+        Assert.True(WaitFor(() => !PokerData.saving));
+        Directory.CreateDirectory(PokerData.AppDirectory);
+        PokerData.SaveTournament(t);
+        WaitForSave();
+        Assert.True(PokerData.SavedTournamentExists());
     }
 
     [Fact]
@@ -73,6 +82,9 @@ public class DataTests : TestFolder
         Tournament t = TournamentWithPlayers(12);
         t.ShufflePlayersIntoTables();
         WaitForSave();
+        Stopwatch view = new Stopwatch();
+        t.TimerChanged += (sender, e) => view.Restart();
+        t.NewLevel += (sender, e) => view.Restart();
 
         ObjectSerializer.SerializeActiveTournament(t);
         Tournament loaded = ObjectSerializer.DeSerializeTournament();
@@ -86,7 +98,10 @@ public class DataTests : TestFolder
     public void PreferenceFilesRoundTrip()
     {
         TablePrefs tables = PokerData.GetTablePreferences();
+        List<string> changed = new List<string>();
+        tables[0].PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
         tables[0].TableName = "Final";
+        Assert.Equal(new[] { "TableName" }, changed);
         PokerData.SaveTablePreferences(tables);
         Assert.Equal("Final", PokerData.GetTablePreferences()[0].TableName);
 
@@ -186,6 +201,9 @@ public class DataTests : TestFolder
         List<Email> emails = new List<Email> { new Email { EmailAddress = "zoe@example.com" }, new Email { EmailAddress = "al@example.com" } };
         emails.Sort();
         Assert.Equal("al@example.com", emails[0].EmailAddress);
+        Stopwatch view = new Stopwatch();
+        emails[0].PropertyChanged += (sender, e) => view.Restart();
+        new BinaryFormatter().Serialize(new MemoryStream(), emails[0]);
 
         List<EventSound> sounds = new List<EventSound> { new EventSound("Break", "gong1"), new EventSound("Error", "tone") };
         sounds.Sort();

@@ -91,10 +91,12 @@ public class TournamentTests : TestFolder
         Assert.Equal(3, t.RegisteredPlayerCount);
         Assert.Equal(60m, t.PrizePool);
 
+        first.PropertyChanged += (sender, e) => typeof(Player).GetProperty(e.PropertyName)?.GetValue(first);
         t.UnregisterPlayer(2);
         WaitForSave();
         Assert.False(first.IsRegistered);
         Assert.Equal(0, first.TotalBuyIn);
+        Assert.Equal(0, first.InitialBuyinCost);
         Assert.Equal(2, t.RegisteredPlayerCount);
         Assert.Equal(40m, t.PrizePool);
         Assert.Contains("Player 1 unregistered.", t.Log);
@@ -175,6 +177,14 @@ public class TournamentTests : TestFolder
         Assert.True(finished);
         Assert.Contains("1st Place $80 ($25 Bounties)  Player 1", t.FinishString);
         Assert.Contains("2nd Place $40 Player 2", t.FinishString);
+
+        t.StartTimer();
+        Assert.False(t.TimerIsRunning);
+        t.UnbustPlayer(p[1].id);
+        WaitForSave();
+        t.StartTimer();
+        Assert.True(t.TimerIsRunning);
+        t.PauseTimer();
     }
 
     [Fact]
@@ -200,6 +210,12 @@ public class TournamentTests : TestFolder
         Assert.Same(p[4], Assert.Single(p[0].Bounties).BustedPlayer);
         Assert.Equal(5, t.RemainingPlayersCount);
         Assert.Equal(1, t.BustedPlayerCount);
+
+        t.BustPlayer(p[3].id, p[0].id);
+        WaitForSave();
+        t.UnregisterPlayer(p[4].id);
+        WaitForSave();
+        Assert.Equal(5, p[3].Place);
     }
 
     [Fact]

@@ -26,10 +26,11 @@ namespace PokerLibrary.Data
             
             if (File.Exists(path + "active.dat"))
             {
-                Stream openFileStream = File.Open(path + "active.dat", FileMode.Open);
-                BinaryFormatter bf = new BinaryFormatter();
-                result = (Tournament)bf.Deserialize(openFileStream);
-                openFileStream.Close();
+                using (Stream openFileStream = File.Open(path + "active.dat", FileMode.Open))
+                {
+                    BinaryFormatter bf = new BinaryFormatter();
+                    result = (Tournament)bf.Deserialize(openFileStream);
+                }
             }
             return result;
         }

@@ -26,9 +26,12 @@ namespace PokerLibrary.Data {
         /// <summary>
         /// Parses the "&lt;key v1 v2 ... &gt;" text written by GetObjectData. Removing '&lt;' and
         /// splitting on '&gt;' leaves one chunk per entry, plus an empty trailing chunk that is
-        /// skipped.
+        /// skipped. The name is read where the stream has one.
         /// </summary>
         public PayoutSchedule(SerializationInfo info, StreamingContext ctxt) {
+            foreach (SerializationEntry entry in info) {
+                if (entry.Name == "Name") _name = (String)entry.Value;
+            }
             _SerializedFormat = (String)info.GetValue("Dict", typeof(String));
             _SerializedFormat = _SerializedFormat.Replace("<", "");
 
@@ -62,8 +65,7 @@ namespace PokerLibrary.Data {
 
         /// <summary>
         /// Writes each entry as "&lt;key v1 v2 &gt;" with a trailing space before '&gt;', which the
-        /// parsing constructor depends on. Name is not written, so it does not survive a round
-        /// trip.
+        /// parsing constructor depends on, and the name beside it.
         /// </summary>
         public override void GetObjectData(SerializationInfo info, StreamingContext ctxt) {
             _SerializedFormat = "";
@@ -76,6 +78,7 @@ namespace PokerLibrary.Data {
                 _SerializedFormat += ">";
             }
             info.AddValue("Dict", _SerializedFormat);
+            info.AddValue("Name", _name);
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace PokerLibrary.Data
             set
             {
                 _name = value;
-                NotifyPropertyChanged("Name");
+                NotifyPropertyChanged("TableName");
             }
         }
 
