@@ -583,16 +583,10 @@ namespace PokerLibrary
             Random rnd = new Random(System.DateTime.Now.Second);
             ButtonSeat = 0;
             int rndNum;
-            int[] emptySeats = GetOpenSeats();
             while (ButtonSeat == 0 && SeatedPlayerCount > 0)
             {
-                // Next(12) yields 0..11. A draw of 0 or an open seat is turned into -1 and drawn
-                // again.
+                // Next(12) yields 0..11. A draw of 0 or of an empty seat is drawn again.
                 rndNum = rnd.Next(12);
-                foreach (int n in emptySeats)
-                {
-                    if (rndNum == n) rndNum = -1;
-                }
 
                 if (rndNum > 0 && !SeatIsAvailable(rndNum))
                 {

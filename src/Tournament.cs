@@ -2471,6 +2471,10 @@ namespace PokerLibrary
                     // busted player no longer counts as remaining).
                     BustedPlayerCount -= 1;
                 }
+                else
+                {
+                    RemainingPlayersCount -= 1;
+                }
                 CompositePlayers.Remove(removalPlayer);
                 foreach (Player busted in PlayersList)
                 // inadvertent bust, then used button to bring them back in (but they were in wrong seat and? wrong place)
@@ -2483,10 +2487,6 @@ namespace PokerLibrary
                 removalPlayer.Unregister();
                 OnRegisteredListChanged();
                 RegisteredPlayerCount -= 1;
-                if (!removalPlayer.IsBusted)
-                {
-                    RemainingPlayersCount -= 1;
-                }
                 SetPayoutsFixed();
                 SetAvgStack();
                 NotifyPropertyChanged("RegiseredPlayerCountString");
