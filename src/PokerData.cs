@@ -551,8 +551,8 @@ namespace PokerLibrary
             saving = true;
             saveCt = saveCt + 1;
             if (saveCt == 0 || saveCt > 3) { saveCt = 1; }
-            var s = new BackgroundWorker();
-            s.DoWork += delegate(object sender, DoWorkEventArgs args)
+            var worker = new BackgroundWorker();
+            worker.DoWork += delegate(object sender, DoWorkEventArgs args)
             {
         
 
@@ -575,19 +575,18 @@ namespace PokerLibrary
                     }
 
 
-                    bool savingRetArg = false;
-                    args.Result = savingRetArg;
+                    args.Result = false;
                 
 
             };
 
-            s.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args){
+            worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args){
                     // Done, whether the save worked or threw.
                     saving = false;
   
             };
 
-            s.RunWorkerAsync();
+            worker.RunWorkerAsync();
         }
 
         public static void SavePayStructure(PokerLibrary.Data.PayStructsFixed payStructsFixed, string FileName)
@@ -1783,7 +1782,7 @@ namespace PokerLibrary
 			//the "new" object will prevent trying to serialize over events.
 			BlindStructures returnObject = new BlindStructures();
 			
-			BlindStructure bs = new BlindStructure();
+			BlindStructure bs;
 			foreach (BlindStructure b in BlindStructs) {
 				bs = new BlindStructure(b.Level, b.Ante, b.SmallBlind, b.BigBlind, b.Minutes, b.BreakMinutes, b.AllowRebuys, b.GameName, b.ChipUp);
 				returnObject.Add(bs);

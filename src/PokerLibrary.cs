@@ -541,13 +541,13 @@ namespace PokerLibrary
                 throw new SeatPlayerException("Invalid args to Table static method ShuffleIntoSeats().  The seats array length must equal the Player count.");
             }
 
-            var z = new System.Random();
+            var random = new System.Random();
 
             foreach (var player in p)
             {
                 shufflePlayers.Add(player);
             }
-            Player o;
+            Player picked;
 
             // shuffle the whole list, twice to be more random
             for (int i = 0; i < shufflePlayers.Count * 2; i++)
@@ -555,9 +555,9 @@ namespace PokerLibrary
                 // Each pass moves a random one of the players it has not yet moved to the end, so
                 // every order is equally likely. With 4 players the draws are Next(4), Next(3),
                 // Next(2) and Next(1), then the same again.
-                o = shufflePlayers[z.Next(shufflePlayers.Count - i % shufflePlayers.Count)];
-                shufflePlayers.Remove(o);
-                shufflePlayers.Add(o);
+                picked = shufflePlayers[random.Next(shufflePlayers.Count - i % shufflePlayers.Count)];
+                shufflePlayers.Remove(picked);
+                shufflePlayers.Add(picked);
             }
             //seat players alternating odd, even dealer positions
             foreach (var player in shufflePlayers)
@@ -623,23 +623,20 @@ namespace PokerLibrary
                 throw new SeatPlayerException("Invalid args to Table static method ShuffleIntoTables().  Not enough seating capactity.");
             }
 
-            int shuffleReps = totalSpace / Math.Max(pList.Count, 1);
-
-            var z = new System.Random();
-            Player o;
+            var random = new System.Random();
+            Player picked;
             // shuffle the whole list, twice to be more random, in the same way as ShuffleIntoSeats
             for (int i = 0; i < ShuffledList.Count * 2; i++)
             {
-                o = ShuffledList[z.Next(ShuffledList.Count - i % ShuffledList.Count)];
-                ShuffledList.Remove(o);
-                ShuffledList.Add(o);
+                picked = ShuffledList[random.Next(ShuffledList.Count - i % ShuffledList.Count)];
+                ShuffledList.Remove(picked);
+                ShuffledList.Add(picked);
             }
 
 
 
             // re-sort according to player lists
             int listCounter = 0;
-            int counter = 0;
             // Round-robin deal after the shuffle. 7 players over 3 tables gives shares of 3, 2 and
             // 2. A table whose open seats are all dealt is passed over.
             foreach (var player in ShuffledList)
@@ -650,7 +647,6 @@ namespace PokerLibrary
                 }
                 seatingLists[listCounter].Add(player);
                 listCounter++;
-                counter++;
                 if (listCounter == tList.Length)
                 {
                     listCounter = 0;
@@ -685,7 +681,6 @@ namespace PokerLibrary
         public Player GetRandomSeatedPlayer()
         {
             Random rnd = new Random();
-            int[] emptySeats = GetOpenSeats();
             if (SeatedPlayerCount == 0)
             {
                 return null;
@@ -1098,7 +1093,6 @@ namespace PokerLibrary
         /// </summary>
         public void SeatPlayer(int Position, Player p)
         {
-            int seatedCount = this.SeatedPlayerCount;
             if (p == null) return;
 
             if (_seat1.id > -1 && Position == 1)

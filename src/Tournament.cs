@@ -2125,9 +2125,9 @@ namespace PokerLibrary
             int index = 0;
 
             int openSeatCount = 0;
-            foreach (Table lc in TableList)
+            foreach (Table table in TableList)
             {
-                openSeatCount += lc.GetOpenSeatsCount();        // we have empty tables, so fix and seat before doing anything else
+                openSeatCount += table.GetOpenSeatsCount();        // we have empty tables, so fix and seat before doing anything else
             }
 
             // this fixes empty tables
@@ -2162,11 +2162,10 @@ namespace PokerLibrary
                 // tables have no more than 20 seats.
                 int minSeatedCount = 20;
                 int seatCount = 0;
-                Tables tablerSet = new Tables();
-                Tables outerTables = new Tables();
-                foreach (Table tablers in TableList)
+                Tables fullestTables = new Tables();
+                foreach (Table table in TableList)
                 {
-                    seatCount = tablers.SeatedPlayerCount;
+                    seatCount = table.SeatedPlayerCount;
                     if (seatCount > maxSeatedCount)
                     {
                         maxSeatedCount = seatCount;
@@ -2174,10 +2173,10 @@ namespace PokerLibrary
                     if (seatCount < minSeatedCount)
                     {
                         minSeatedCount = seatCount;
-                        smallestTable = tablers;
+                        smallestTable = table;
                     }
                 }
-                tablerSet.Clear();
+                fullestTables.Clear();
 
                 // Tables are rebalanced only when they differ by two or more players. One random
                 // player moves from a randomly chosen fullest table to the smallest table.
@@ -2190,7 +2189,7 @@ namespace PokerLibrary
                             {
                                 if (bigTable.SeatedPlayerCount > 0)
                                 {
-                                    tablerSet.Add(bigTable);
+                                    fullestTables.Add(bigTable);
                                 }
                                 else
                                 {
@@ -2202,10 +2201,10 @@ namespace PokerLibrary
 
                     seatCount = 0;
                     Random rnd = new Random();
-                    int rndIndex = rnd.Next(0, tablerSet.Count());   // default to first table
+                    int rndIndex = rnd.Next(0, fullestTables.Count());   // default to first table
 
                     tableToMove = smallestTable;
-                    playerToMove = tablerSet[rndIndex].GetRandomSeatedPlayer();
+                    playerToMove = fullestTables[rndIndex].GetRandomSeatedPlayer();
                     if (playerToMove == null)
                     {
                         index = 0;
@@ -2213,7 +2212,7 @@ namespace PokerLibrary
                     else
                     {
                         index = tableToMove.GetRandomOpenSet();
-                        tablerSet[rndIndex].UnseatPlayer(playerToMove);
+                        fullestTables[rndIndex].UnseatPlayer(playerToMove);
                         tableToMove.SeatPlayer(index, playerToMove);
                         playerToMove.TableTag = tableToMove;
                         MoveOrders.Add(new MoveOrder(playerToMove, tableToMove, index));
@@ -2541,10 +2540,9 @@ namespace PokerLibrary
                 finishedPlayer.MinutesPlayed = MinutesPlayed();
                 finishedPlayer.Place = Place;
                 finishedPlayer.IsBubble = IsBubble(Place);
-                Player player = GetPlayer(PlayrID);
-                Table oldTable = (Table)player.TableTag;
+                Table oldTable = (Table)finishedPlayer.TableTag;
                 BustedPlayerCount += 1;
-                player.CashPrize = GetPrize(Place);
+                finishedPlayer.CashPrize = GetPrize(Place);
                 if (BountyTournament)
                 {
                     finishedPlayer.Hitman.Bounties.Add(new Bounty(finishedPlayer, BountyAmount));
@@ -2554,9 +2552,9 @@ namespace PokerLibrary
 
                 if (oldTable != null)
                 {
-                    oldTable.UnseatPlayer(player);
+                    oldTable.UnseatPlayer(finishedPlayer);
                 }
-                player.TableTag = null;
+                finishedPlayer.TableTag = null;
                 TestForUnbalancedTable();
                 RemainingPlayersCount -= 1;
                 // When second place busts, the hitman is the last player left. The hitman is
@@ -2636,9 +2634,9 @@ namespace PokerLibrary
                                 unbountyThisPlayer.Add(bounty);      
                             }
                         }
-                        foreach (Bounty verBounties in unbountyThisPlayer)
+                        foreach (Bounty bounty in unbountyThisPlayer)
                         {
-                            player.Bounties.Remove(verBounties);     
+                            player.Bounties.Remove(bounty);     
                         }
                     }
                 }
@@ -2776,9 +2774,7 @@ namespace PokerLibrary
                     // The start reference is moved back by the time already used, so the per-tick
                     // math continues where it stopped. For example, 22435 ms elapsed gives a
                     // reference 22.435 s before now.
-                    DateTime Systemtime = DateTime.Now;
-                    DateTime shiftedtime = Systemtime.AddMilliseconds(-(_timerElapsedSeconds));
-                    _timeHackTicks = shiftedtime.Ticks;
+                    _timeHackTicks = DateTime.Now.AddMilliseconds(-(_timerElapsedSeconds)).Ticks;
                 }
                 else
                 {
@@ -2855,8 +2851,8 @@ namespace PokerLibrary
                     // Sec remains.
                     _breakTimeHackTicks = _breakTimeHackTicks - (10000000L * Sec);
                     _breakTimerElapsedSeconds = (TimeSpan.FromTicks(DateTime.Now.Ticks - _breakTimeHackTicks)).TotalMilliseconds;
-                    int timeded = SecondsRemainingThisBreak;
-                    SetClockTimerString(timeded / 60, timeded % 60);
+                    int secondsLeft = SecondsRemainingThisBreak;
+                    SetClockTimerString(secondsLeft / 60, secondsLeft % 60);
                 }
             }
             else
@@ -2874,8 +2870,8 @@ namespace PokerLibrary
                         // not yet started clock does not count the time it stood still.
                         _timeHackTicks = _timeHackTicks - (10000000L * Sec);
                         _timerElapsedSeconds += 1000.0 * Sec;
-                        int timeded = SecondsRemainingThisRound;
-                        SetClockTimerString(timeded / 60, timeded % 60);
+                        int secondsLeft = SecondsRemainingThisRound;
+                        SetClockTimerString(secondsLeft / 60, secondsLeft % 60);
                     }
             }
         }

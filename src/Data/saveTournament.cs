@@ -27,7 +27,7 @@ namespace PokerLibrary.Data {
             this.BlindStructs = t.BlindStructs;
 
             BlindStructures tmpBs = new BlindStructures();
-            BlindStructure tmpBlindStruct = new BlindStructure();
+            BlindStructure tmpBlindStruct;
             // Each level is rebuilt through the constructor, so the copies carry no
             // BlindStructureChanged or PropertyChanged subscribers from the live tournament.
             // StructName is not passed, so every copy reverts to "Default".
@@ -204,18 +204,18 @@ namespace PokerLibrary.Data {
             }
 
             //Rebuild the player lists as fresh collections.
-            RegisteredPlayersList rp = new RegisteredPlayersList();
+            RegisteredPlayersList registeredPlayers = new RegisteredPlayersList();
             // Copying into new collection objects means the restored tournament does not share
             // list instances with this snapshot.
             foreach (Player p in t.CompositePlayers) {
-                rp.Add(p);
+                registeredPlayers.Add(p);
             }
-            t.CompositePlayers = rp;
-            Players p1 = new Players();
+            t.CompositePlayers = registeredPlayers;
+            Players players = new Players();
             foreach (Player p in t.PlayersList) {
-                p1.Add(p);
+                players.Add(p);
             }
-            t.PlayersList = p1;
+            t.PlayersList = players;
 
             return t;
         }
