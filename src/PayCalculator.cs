@@ -74,7 +74,7 @@ namespace PokerLibrary
                 decimal percentD = (decimal)percent;
               
                payoutAmounts.Add(
-                   (int)Math.Round ((double)((percentD * prize) /new decimal (100))/5.0, MidpointRounding.ToEven) *5
+                   (int)Math.Round ((double)((percentD * prize) / 100m)/5.0, MidpointRounding.ToEven) *5
                     );
             }
 

@@ -1625,7 +1625,7 @@ namespace PokerLibrary
                         {
                             retStr += "14th : ";
                         }
-                        else if ((i + 1) == 11)
+                        else if ((i + 1) == 15)
                         {
                             retStr += "15th : ";
                         }
@@ -2849,7 +2849,7 @@ namespace PokerLibrary
                     // back, which takes time off the clock. A negative Sec, passed in from
                     // AddSecondsToTimer, gives time back. The change is only made when more than
                     // Sec remains.
-                    _breakTimeHackTicks = _breakTimeHackTicks - (10000000L * Sec);
+                    _breakTimeHackTicks = _breakTimeHackTicks - (TimeSpan.TicksPerSecond * Sec);
                     _breakTimerElapsedSeconds = (TimeSpan.FromTicks(DateTime.Now.Ticks - _breakTimeHackTicks)).TotalMilliseconds;
                     int secondsLeft = SecondsRemainingThisBreak;
                     SetClockTimerString(secondsLeft / 60, secondsLeft % 60);
@@ -2868,7 +2868,7 @@ namespace PokerLibrary
                     {
                         // The elapsed time moves by Sec from where the clock stands, so a paused or
                         // not yet started clock does not count the time it stood still.
-                        _timeHackTicks = _timeHackTicks - (10000000L * Sec);
+                        _timeHackTicks = _timeHackTicks - (TimeSpan.TicksPerSecond * Sec);
                         _timerElapsedSeconds += 1000.0 * Sec;
                         int secondsLeft = SecondsRemainingThisRound;
                         SetClockTimerString(secondsLeft / 60, secondsLeft % 60);
