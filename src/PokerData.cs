@@ -308,17 +308,17 @@ namespace PokerLibrary
             XmlNode player;
             player = xmlPlayerFile.CreateElement("Player");
             XmlAttribute PlayerId = xmlPlayerFile.CreateAttribute("id");
-            XmlAttribute PlayerName = xmlPlayerFile.CreateAttribute("nickname");
-            XmlAttribute PlayerNick = xmlPlayerFile.CreateAttribute("lname");
+            XmlAttribute Nickname = xmlPlayerFile.CreateAttribute("nickname");
+            XmlAttribute LastName = xmlPlayerFile.CreateAttribute("lname");
             XmlAttribute Active = xmlPlayerFile.CreateAttribute("active");
-            PlayerNick.Value = name;
+            LastName.Value = name;
             PlayerId.Value = Convert.ToString(++ActualID);
-            PlayerName.Value = nickname;
+            Nickname.Value = nickname;
             Active.Value = "true";
             //append the attributes to the Player node
             player.Attributes.Append(PlayerId);
-            player.Attributes.Append(PlayerNick);
-            player.Attributes.Append(PlayerName);
+            player.Attributes.Append(LastName);
+            player.Attributes.Append(Nickname);
             player.Attributes.Append(Active);
 
             XmlNode root = xmlPlayerFile.DocumentElement;

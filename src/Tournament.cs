@@ -3235,7 +3235,7 @@ namespace PokerLibrary
             }
         }
 
-        private void OnFinishRecordChangedChanged()
+        private void OnFinishRecordChanged()
         {
             if (FinishRecordChanged != null)
             {
