@@ -574,10 +574,6 @@ namespace PokerLibrary
                         mystream.Close();
                     }
 
-
-                    args.Result = false;
-                
-
             };
 
             worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args){
